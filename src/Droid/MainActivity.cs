@@ -2,8 +2,6 @@ using System;
 
 using Android.App;
 using Android.Content.PM;
-using Android.Runtime;
-using Android.Views;
 using Android.Widget;
 using Android.OS;
 using RoboDst.Droid;

@@ -1,7 +1,6 @@
 using Android.Media;
 
 using RoboDst.Droid;
-using RoboDst.Views;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
