@@ -47,7 +47,7 @@ namespace RoboDst.Droid
 
         void HandleExceptions(object sender, UnhandledExceptionEventArgs e)
         {
-            Toast.MakeText(this.ApplicationContext, e.ToString(), ToastLength.Long).Show();
+            Toast.MakeText(this.ApplicationContext, e.ExceptionObject.ToString(), ToastLength.Long).Show();
         }
     }
 }
