@@ -22,6 +22,14 @@ namespace RoboDst
             {
                 mainPageModel.ErrText = "HC-05 bluetooth cihaz baglantısı..";
                 bluetoothDevice = DependencyService.Get<IReadData>();
+                // An adapter problem is recorded, not thrown; like a failed connection, it starts
+                // no thread.
+                mainPageModel.AppError = bluetoothDevice.GetLastErrorText();
+                if (mainPageModel.AppError.Length > 0)
+                {
+                    mainPageModel.ErrText = mainPageModel.AppError;
+                    return;
+                }
                 mainPageModel.ErrText = "HC-05 Bluetooth cihaza baglandi.";
             }
             catch
