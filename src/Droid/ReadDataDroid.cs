@@ -74,12 +74,12 @@ namespace RoboDst.Droid
             // Returns an empty string when no connection was made, so callers never see a null.
             if (_socket != null && _socket!.IsConnected && _socket!.InputStream!.CanRead)
             {
-                // The buffer is sized from the stream's Length at this moment, and the whole
-                // buffer is decoded as ASCII regardless of how many bytes the read returned.
+                // The buffer is sized from the stream's Length at this moment, and only the bytes
+                // that the read returned are decoded as ASCII.
                 byte[] buffer = new byte[_socket!.InputStream.Length];
 
                 int receivedMsgSize = await _socket!.InputStream!.ReadAsync(buffer, 0, (int)_socket!.InputStream.Length);
-                return (Encoding.ASCII.GetString(buffer));
+                return (Encoding.ASCII.GetString(buffer, 0, receivedMsgSize));
             }
             return string.Empty;
         }

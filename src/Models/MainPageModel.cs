@@ -135,8 +135,8 @@ namespace RoboDst.Models
                     THour = dataList[12];
                     TMinute = dataList[13];
                     TSecond = dataList[14];
-                    // The parts are not zero-padded: 1, 5 and 7 become "1:5:7".
-                    ProcessTimeSpan = $"{dataList[12]}:{dataList[13]}:{dataList[14]}";
+                    // The parts are zero-padded: 1, 5 and 7 become "01:05:07".
+                    ProcessTimeSpan = $"{dataList[12]:00}:{dataList[13]:00}:{dataList[14]:00}";
 
                     ProcessStatus = dataList[15];
                     // The name is passed explicitly because these calls run inside the Data
@@ -193,15 +193,15 @@ namespace RoboDst.Models
                         doAlarm = true;
                     PotStilHeatAlarm6 = dataList[21] == 1;
 
-                    // Only the first comma is removed. With alarms 2 and 5 set, ", 2, 5" becomes "
-                    // 2, 5" with a leading space.
+                    // The leading comma and space are removed: with alarms 2 and 5 set, ", 2, 5"
+                    // becomes "2, 5".
                     PotStilHeatAlarmText = (
                                             (dataList[16] == 1 ? ", 1" : "") +
                                             (dataList[17] == 1 ? ", 2" : "") +
                                             (dataList[18] == 1 ? ", 3" : "") +
                                             (dataList[19] == 1 ? ", 4" : "") +
                                             (dataList[20] == 1 ? ", 5" : "") +
-                                            (dataList[21] == 1 ? ", 6" : "")).TrimStart(',');
+                                            (dataList[21] == 1 ? ", 6" : "")).TrimStart(',', ' ');
 
                     // Entering the waiting state also requests a beep, again only when it changes
                     // from 0 to 1.
