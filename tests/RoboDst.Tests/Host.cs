@@ -41,6 +41,7 @@ namespace RoboDst.Tests
                 process.StandardInput.Close();
                 process.WaitForExit();
             }
+            File.Delete(file);
             return Text(output);
         }
 
