@@ -228,7 +228,7 @@ namespace RoboDst.Models
 
                     // Rebuilt on every decoded line, replacing any message the reader thread left.
                     // With no AppError and ComError 3, this gives "Cihaz içi Comm Hatası".
-                    ErrText = ((_appError.Length > 0 ? AppError : "") + " " + (ComError > 0 ? "Cihaz içi Comm Hatası" : "")).Trim();
+                    ErrText = ((AppError.Length > 0 ? AppError : "") + " " + (ComError > 0 ? "Cihaz içi Comm Hatası" : "")).Trim();
 
                 }
             }

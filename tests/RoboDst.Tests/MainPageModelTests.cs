@@ -107,7 +107,7 @@ namespace RoboDst.Tests
         [Fact]
         public void ErrTextTellsOfAComError()
         {
-            var model = new MainPageModel { ErrText = "HC-05 Bluetooth cihaza baglandi." };
+            var model = new MainPageModel { ErrText = "HC-05 Bluetooth cihaza baglandi.", AppError = null };
 
             model.Data = Line((2, 3));
             Assert.Equal("Cihaz içi Comm Hatası", model.ErrText);
