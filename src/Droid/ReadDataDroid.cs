@@ -74,11 +74,11 @@ namespace RoboDst.Droid
             // Returns an empty string when no connection was made, so callers never see a null.
             if (_socket != null && _socket!.IsConnected && _socket!.InputStream!.CanRead)
             {
-                // The buffer is sized from the stream's Length at this moment, and only the bytes
-                // that the read returned are decoded as ASCII.
-                byte[] buffer = new byte[_socket!.InputStream.Length];
+                // A socket's stream has no Length, so one read takes what has arrived, up to the
+                // buffer's size, and only the bytes that it returned are decoded as ASCII.
+                byte[] buffer = new byte[1024];
 
-                int receivedMsgSize = await _socket!.InputStream!.ReadAsync(buffer, 0, (int)_socket!.InputStream.Length);
+                int receivedMsgSize = await _socket!.InputStream!.ReadAsync(buffer, 0, buffer.Length);
                 return (Encoding.ASCII.GetString(buffer, 0, receivedMsgSize));
             }
             return string.Empty;
