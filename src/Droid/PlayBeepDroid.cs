@@ -37,6 +37,7 @@ namespace RoboDst.Droid
             // Clearing the field on completion means a later call or Dispose skips this finished
             // player.
             player.Completion += (sender, e) => {
+                player.Release();
                 player = null;
                 tcs.SetResult(true);
             };

@@ -63,5 +63,10 @@ namespace Android.Media
         {
             _stopped = true;
         }
+
+        public void Release()
+        {
+            Stop();
+        }
     }
 }
