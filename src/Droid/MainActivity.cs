@@ -47,7 +47,8 @@ namespace RoboDst.Droid
 
         void HandleExceptions(object sender, UnhandledExceptionEventArgs e)
         {
-            Toast.MakeText(this.ApplicationContext, e.ExceptionObject.ToString(), ToastLength.Long).Show();
+            // The exception may come from a thread without a looper, where no toast can be made.
+            RunOnUiThread(() => Toast.MakeText(this.ApplicationContext, e.ExceptionObject.ToString(), ToastLength.Long).Show());
         }
     }
 }

@@ -18,6 +18,14 @@ namespace Android.App
     {
         public Content.Context ApplicationContext => Application.Context;
 
+        /// <summary>
+        /// The host has no separate UI thread, so the action runs at once.
+        /// </summary>
+        public void RunOnUiThread(Action action)
+        {
+            action();
+        }
+
         protected virtual void OnCreate(OS.Bundle savedInstanceState)
         {
         }
