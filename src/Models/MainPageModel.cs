@@ -122,15 +122,15 @@ namespace RoboDst.Models
                     PotVaporTemperature = dataList[7];
                     // Temperatures arrive in tenths of a degree: 253 becomes "25.3 C". The
                     // separator follows the current culture and may be a comma.
-                    PotVaporTemperatureText = ((double)(dataList[7] / 10.0)).ToString("0.0") + " C";
+                    PotVaporTemperatureText = (dataList[7] / 10.0).ToString("0.0") + " C";
                     ReactorOutputVaporTemperature = dataList[8];
-                    ReactorOutputVaporTemperatureText = ((double)(dataList[8] / 10.0)).ToString("0.0") + " C";
+                    ReactorOutputVaporTemperatureText = (dataList[8] / 10.0).ToString("0.0") + " C";
                     FluidOutputTemparature = dataList[9];
-                    FluidOutputTemparatureText = ((double)(dataList[9] / 10.0)).ToString("0.0") + " C";
+                    FluidOutputTemparatureText = (dataList[9] / 10.0).ToString("0.0") + " C";
                     SurroundingAirTemparature = dataList[10];
-                    SurroundingAirTemparatureText = ((double)(dataList[10] / 10.0)).ToString("0.0") + " C";
+                    SurroundingAirTemparatureText = (dataList[10] / 10.0).ToString("0.0") + " C";
                     HeaterTemperature = dataList[11];
-                    HeaterTemperatureText = ((double)(dataList[11] / 10.0)).ToString("0.0") + " C";
+                    HeaterTemperatureText = (dataList[11] / 10.0).ToString("0.0") + " C";
 
                     THour = dataList[12];
                     TMinute = dataList[13];
