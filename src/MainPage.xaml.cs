@@ -73,7 +73,7 @@ namespace RoboDst
             // within the same second give a single beep.
             var t1 = new System.Threading.Thread(() =>
             {
-                bool playedFirst = beeper.PlayBeepAsync().Result;
+                beeper.PlayBeepAsync().Wait();
                 while (true)
                 {
                     if (mainPageModel.Alarm)
@@ -81,7 +81,7 @@ namespace RoboDst
                         // The flag is cleared before the blocking beep, so an alarm raised while
                         // the beep plays is caught on the next pass.
                         mainPageModel.Alarm = false;
-                        bool played = beeper.PlayBeepAsync().Result;
+                        beeper.PlayBeepAsync().Wait();
                     }
                     System.Threading.Thread.Sleep(1000);
                 }
